@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component with no members or behaviour of its own.
+/// </summary>
+public class SortingLayerExposed: MonoBehaviour
+{
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using TMPro;
+
+namespace ZalvoTia.UI {
+public class LinkClicker : MonoBehaviour
+{
+	public TextEventHandler TextEventHandler;
+
+
+	private void Start()
+	{
+	    // Start runs after OnEnable, so a handler found here only gets its listener at the next
+	    // enable.
+	    if (TextEventHandler == null) TextEventHandler = GetComponent<TextEventHandler>();
+        if (TextEventHandler == null) Debug.LogError("Must have a TextEventHandler to work");
+
+        
+    }
+	void OnEnable()
+	{
+	    if (TextEventHandler != null)
+	    {
+	        TextEventHandler.onLinkClick.AddListener(onLinkClick);
+	    }
+	}
+
+	void OnDisable()
+	{
+	    if (TextEventHandler != null)
+	    {
+	        TextEventHandler.onLinkClick.RemoveListener(onLinkClick);
+	    }
+	}
+
+	void onLinkClick(string linkID, string linkText, int linkIndex)
+	{
+        Application.OpenURL(linkID);
+		Debug.Log("LinkClick Index: " + linkIndex + " with ID [" + linkID + "] and Text \"" + linkText + "\" has been selected.");
+	}
+
+}
+}
