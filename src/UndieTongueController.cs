@@ -1,6 +1,7 @@
 using ZalvoTia.Utility;
 using System.Collections;
 using UnityEngine;
+using RavingBots.MultiInput.UnityMouse;
 
 /// <summary>
 /// Moves the head and drives the tongue from mouse buttons, scroll and keys while activated, and
