@@ -345,7 +345,7 @@ public class MouseTutController : MonoBehaviour
         scrollSuccessCanvasGroup.DOFade(1.0f, fadeDuration);		
     }
 
-    void ScrollDone_Enter()
+    void Done_Enter()
     {
         KillTextTweens();
         attractCanvasGroup.alpha = 0;

@@ -76,7 +76,7 @@ public class TongueController : MonoBehaviour
 		{
 			Debug.LogWarning("TongueFlattener: Couldn't find a renderer?", DLogType.Warning);
 		}
-		else if (faceRenderer.materials == null || faceRenderer.materials.Length < faceMaterialIndex)
+		else if (faceRenderer.materials == null || faceRenderer.materials.Length <= faceMaterialIndex)
 		{
 			Debug.LogWarning("TongueFlattener: Your material index is out of range!", DLogType.Warning);
 		}
@@ -87,7 +87,7 @@ public class TongueController : MonoBehaviour
 
 		if (tongueRenderer != null)
 		{
-			if (tongueRenderer.materials == null || tongueRenderer.materials.Length < tongueMaterialIndex)
+			if (tongueRenderer.materials == null || tongueRenderer.materials.Length <= tongueMaterialIndex)
 			{
 				Debug.LogWarning("TongueFlattener: Your material index for the second renderer is out of range!", DLogType.Warning);
 			}
@@ -158,9 +158,8 @@ public class TongueController : MonoBehaviour
 			// tongueRetractForce is taken away every frame, so the tongue slides in unless
 			// outForce beats it.
 			tongueOut = Mathf.Clamp01(tongueOut + outForce - tongueRetractForce);
-			// Eases one eighth of the way per frame toward the mapped value, and the result is
-			// written to local z.
-			float z = Mathf.Lerp(tongueKinematicRoot.localPosition.y, tongueMapping.Evaluate(tongueOut), 0.125f);
+			// Eases local z one eighth of the way per frame toward the mapped value.
+			float z = Mathf.Lerp(tongueKinematicRoot.localPosition.z, tongueMapping.Evaluate(tongueOut), 0.125f);
 
 
 			tongueKinematicRoot.localPosition = new Vector3(tongueKinematicRoot.localPosition.x, tongueKinematicRoot.localPosition.y, z);

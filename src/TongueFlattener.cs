@@ -20,7 +20,7 @@ public class TongueFlattener : MonoBehaviour
 		{
 			Debug.LogWarning("TongueFlattener: Couldn't find a renderer?", DLogType.Warning);
 		}
-		else if (renderer.materials == null || renderer.materials.Length < materialIndex)
+		else if (renderer.materials == null || renderer.materials.Length <= materialIndex)
 		{
 			Debug.LogWarning("TongueFlattener: Your material index is out of range!", DLogType.Warning);
 		}
