@@ -37,6 +37,7 @@ namespace UnityEngine
             laterDestroys.Clear();
             Time.Reset();
             Input.Reset();
+            Application.openedURLs.Clear();
             if (OnReset != null) OnReset();
         }
 
