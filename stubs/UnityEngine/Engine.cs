@@ -433,7 +433,7 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+            Console.WriteLine("[" + Time.time.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "] " + (type == LogType.Log ? "" : type + ": ") + text);
             Application.Raise(text, type);
         }
 
