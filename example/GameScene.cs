@@ -75,9 +75,9 @@ public class GameScene
 
     static AnimationCurve Curve(params float[] timeValuePairs)
     {
-        var curve = new AnimationCurve();
-        for (int i = 0; i < timeValuePairs.Length; i += 2) curve.AddKey(new Keyframe(timeValuePairs[i], timeValuePairs[i + 1]));
-        return curve;
+        var keys = new Keyframe[timeValuePairs.Length / 2];
+        for (int i = 0; i < keys.Length; i++) keys[i] = new Keyframe(timeValuePairs[2 * i], timeValuePairs[2 * i + 1]);
+        return new AnimationCurve(keys);
     }
 
     void BuildCamera()
