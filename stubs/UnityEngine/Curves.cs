@@ -74,35 +74,21 @@ namespace UnityEngine
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
         public Color Evaluate(float time)
         {
-            Color c = Color.white;
-            float alpha = 1f;
-            int n = m_ColorKeys.Length, m = m_AlphaKeys.Length, i = 0;
-            if (n > 0)
-            {
-                if (time <= m_ColorKeys[0].time) c = m_ColorKeys[0].color;
-                else if (time >= m_ColorKeys[n - 1].time) c = m_ColorKeys[n - 1].color;
-                else
-                {
-                    while (i < n - 2 && time >= m_ColorKeys[i + 1].time) i++;
-                    GradientColorKey k0 = m_ColorKeys[i], k1 = m_ColorKeys[i + 1];
-                    float dt = k1.time - k0.time;
-                    c = dt > 0f ? Color.LerpUnclamped(k0.color, k1.color, (time - k0.time) / dt) : k1.color;
-                }
-            }
-            if (m > 0)
-            {
-                i = 0;
-                if (time <= m_AlphaKeys[0].time) alpha = m_AlphaKeys[0].alpha;
-                else if (time >= m_AlphaKeys[m - 1].time) alpha = m_AlphaKeys[m - 1].alpha;
-                else
-                {
-                    while (i < m - 2 && time >= m_AlphaKeys[i + 1].time) i++;
-                    GradientAlphaKey k0 = m_AlphaKeys[i], k1 = m_AlphaKeys[i + 1];
-                    float dt = k1.time - k0.time;
-                    alpha = dt > 0f ? k0.alpha + (k1.alpha - k0.alpha) * (time - k0.time) / dt : k1.alpha;
-                }
-            }
-            return new Color(c.r, c.g, c.b, alpha);
+            Color c = Blend(m_ColorKeys.Length, i => m_ColorKeys[i].time, i => m_ColorKeys[i].color, time);
+            Color a = Blend(m_AlphaKeys.Length, i => m_AlphaKeys[i].time, i => new Color(0f, 0f, 0f, m_AlphaKeys[i].alpha), time);
+            return new Color(c.r, c.g, c.b, a.a);
+        }
+
+        // Linear blend between the neighbouring keys, clamped outside them; white with no keys.
+        static Color Blend(int n, Func<int, float> timeAt, Func<int, Color> valueAt, float time)
+        {
+            if (n == 0) return Color.white;
+            if (time <= timeAt(0)) return valueAt(0);
+            if (time >= timeAt(n - 1)) return valueAt(n - 1);
+            int i = 0;
+            while (i < n - 2 && time >= timeAt(i + 1)) i++;
+            float dt = timeAt(i + 1) - timeAt(i);
+            return dt > 0f ? Color.LerpUnclamped(valueAt(i), valueAt(i + 1), (time - timeAt(i)) / dt) : valueAt(i + 1);
         }
     }
 }
