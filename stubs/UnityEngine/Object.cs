@@ -147,6 +147,8 @@ namespace UnityEngine
                 return replacement;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            // Unity's serializer fills a component's UnityEvent fields as it is added.
+            foreach (var f in type.GetFields()) if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
             Attach(c);
             if (activeInHierarchy) Engine.Wake(c);
             return c;
