@@ -95,10 +95,6 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
         public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
-        public static Vector4 up => new Vector4(0f, 1f, 0f, 0f);
-        public static Vector4 down => new Vector4(0f, -1f, 0f, 0f);
-        public static Vector4 left => new Vector4(-1f, 0f, 0f, 0f);
-        public static Vector4 right => new Vector4(1f, 0f, 0f, 0f);
         public float sqrMagnitude => x * x + y * y + z * z + w * w;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z + w * w);
         public Vector4 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
