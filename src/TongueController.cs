@@ -118,8 +118,8 @@ public class TongueController : MonoBehaviour
 			{
 				// Each segment gets the path length up to itself, then is divided by the total, so
 				// the first is 0 and the last 1; these feed forceCurve.
-				tongueRigidBodiesLengths[i] = length;
 				length += Vector3.Distance(tongueRigidBodies[i].transform.position, prevWorldPosition);
+				tongueRigidBodiesLengths[i] = length;
 				prevWorldPosition = tongueRigidBodies[i].transform.position;
 			}
 

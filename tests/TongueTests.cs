@@ -151,6 +151,8 @@ public class TongueTests
         Engine.Run(2);
         var c = tc.forceCurve;
         var at = tc.tongueRigidBodiesLengths;
+        Assert.Equal(0f, at[0]);
+        Assert.Equal(1f, at[3], 4);
         Assert.Equal(c.Evaluate(at[3]) / c.Evaluate(at[0]), b[3].velocity.y / b[0].velocity.y, 3);
         Engine.RunSeconds(1);
         Assert.Equal(4f, tc.tongueKinematicRoot.localPosition.z, 1);
