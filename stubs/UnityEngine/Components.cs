@@ -10,9 +10,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
         public bool isKinematic;
         Vector3 force;
 
@@ -44,7 +42,6 @@ namespace UnityEngine
                     if (!body.isKinematic)
                     {
                         body.velocity += body.force * dt;
-                        body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
                         body.transform.position += body.velocity * dt;
                     }
                     body.force = Vector3.zero;
@@ -65,20 +62,15 @@ namespace UnityEngine
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { float v; return parameters.TryGetValue(name, out v) ? v : 0f; }
-        public void SetBool(string name, bool value) { parameters[name] = value ? 1f : 0f; }
-        public void SetTrigger(string name) { parameters[name] = 1f; }
     }
 
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -122,8 +114,6 @@ namespace UnityEngine
             oneShotCount++;
         }
     }
-
-    public class AudioListener : Behaviour { }
 
     public class Animation : Behaviour
     {

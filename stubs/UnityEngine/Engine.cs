@@ -19,8 +19,6 @@ namespace UnityEngine
         // Stand-in systems (tweens, timelines, physics, agents) hook into the loop here.
         internal static event Action BeforeFixedUpdate, AfterFixedUpdate, AfterUpdate, BeforeGUI, OnReset;
 
-        public static int defaultFixedSteps = 1;
-
         internal static IEnumerable<GameObject> Objects() { return objects.ToArray(); }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -346,10 +344,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float step)
@@ -378,8 +372,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -446,7 +438,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     public static class Application

@@ -6,17 +6,11 @@ using UnityEngine;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     public abstract class UnityEventBase
     {
         protected readonly List<System.Delegate> listeners = new List<System.Delegate>();
-
-        public int GetPersistentEventCount() { return 0; }
-
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         protected void Each(System.Action<System.Delegate> call)
         {
@@ -31,13 +25,6 @@ namespace UnityEngine.Events
         public void Invoke() { Each(l => ((UnityAction)l)()); }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0) { Each(l => ((UnityAction<T0>)l)(arg0)); }
-    }
-
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { listeners.Add(call); }
@@ -50,11 +37,8 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         // The rectangle in local space around the pivot.
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }

@@ -30,14 +30,10 @@ namespace UnityEngine
         public bool HasProperty(string name) { return properties.ContainsKey(name); }
 
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public void SetInt(string name, int value) { properties[name] = (float)value; }
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void SetColor(string name, Color value) { properties[name] = value; }
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
 
         public float GetFloat(string name) { return Get(name, 0f); }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 
         public Vector4 GetVector(string name)
         {
@@ -66,7 +62,6 @@ namespace UnityEngine
         bool m_enabled = true;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public bool isVisible { get { return m_enabled && gameObject.activeInHierarchy; } }
 
         // The materials as assigned, with no copies made.
         public Material[] sharedMaterials { get { return (Material[])slots.Clone(); } set { slots = (Material[])value.Clone(); } }
@@ -137,12 +132,6 @@ namespace UnityEngine
             pixels = new byte[width * height * 4];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            int i = (y * width + x) * 4;
-            return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f);
-        }
-
         internal void SetData(int width, int height, byte[] rgba)
         {
             this.width = width;
@@ -150,8 +139,6 @@ namespace UnityEngine
             format = TextureFormat.RGBA32;
             pixels = rgba;
         }
-
-        public void Apply() { }
     }
 
     public class Sprite : Object
