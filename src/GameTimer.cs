@@ -111,7 +111,7 @@ public class GameTimer : MonoBehaviour
         else
         {
             if (showMs)
-                _text.text = string.Format("{0:00}:{1:00}", Mathf.Ceil(_time % 60), Mathf.Floor(_time * 100 % 100));
+                _text.text = string.Format("{0:00}:{1:00}", Mathf.Floor(_time % 60), Mathf.Floor(_time * 100 % 100));
             else
             {
                 float elapsed = Mathf.Ceil(_time);

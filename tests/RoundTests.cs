@@ -137,6 +137,10 @@ public class RoundTests
         timer.StartTimer();
         Engine.RunSeconds(69.5f);
         Assert.Equal("01:10", text.text);
+        timer.PauseTimer();
+        timer.showMs = true;
+        Engine.Run(1);
+        Assert.Equal("09:50", text.text);
         Assert.Equal(1, ended);
     }
 

@@ -65,8 +65,8 @@ public class UiAndTextTests : IDisposable
     {
         var go = Inactive("text");
         go.AddComponent<TextMeshProUGUI>().text = "<link=\"a\">ab</link>\n<link=\"http://u\">cd</link>";
-        var clicker = go.AddComponent<LinkClicker>();
-        clicker.TextEventHandler = go.AddComponent<TextEventHandler>();
+        go.AddComponent<LinkClicker>();
+        go.AddComponent<TextEventHandler>();
         go.SetActive(true);
         Engine.Run(1);
 

@@ -7,10 +7,8 @@ public class LinkClicker : MonoBehaviour
 	public TextEventHandler TextEventHandler;
 
 
-	private void Start()
+	private void Awake()
 	{
-	    // Start runs after OnEnable, so a handler found here only gets its listener at the next
-	    // enable.
 	    if (TextEventHandler == null) TextEventHandler = GetComponent<TextEventHandler>();
         if (TextEventHandler == null) Debug.LogError("Must have a TextEventHandler to work");
 
