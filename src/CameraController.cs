@@ -163,6 +163,9 @@ public class CameraController : MonoBehaviour
         currentPosition = targetPosition;
         currentPositionTransform = targetPosition.GetComponent<Transform>();
 
+        // An unfinished move and rotate are stopped, so their OnComplete cannot unlock the
+        // look-at early.
+        DOTween.Kill(cachedTransform);
         cachedTransform.DOMove(targetPosition.transform.position, transitionTime).SetEase(targetPosition.tweenType).OnComplete(onCompleteCameraTween);
 
         // Screenshake is dual stage so that we can crossfade it

@@ -37,7 +37,10 @@ public class ImageLoader : MonoBehaviour
 
         WWW www = new WWW(url);
         yield return www;
+        // A failed download reports failure and leaves the image greyed, as an empty url does.
+        if (!string.IsNullOrEmpty(www.error)) { www.Dispose(); OnLoaded?.Invoke(false); yield break; }
         www.LoadImageIntoTexture(tex);
+        www.Dispose();
         loadedsprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(.5f, .5f));
         setLoadedSprite();
     }

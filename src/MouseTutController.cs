@@ -371,11 +371,12 @@ public class MouseTutController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only these five groups are killed. Fades on mouseImageCanvasGroup and mouseScrollCanvasGroup
-    /// keep running across state changes.
+    /// Kills the fades of every group that the states fade, so none outlives its state.
     /// </summary>
     private void KillTextTweens()
     {
+        DOTween.Kill(mouseImageCanvasGroup);
+        DOTween.Kill(mouseScrollCanvasGroup);
         DOTween.Kill(attractCanvasGroup);
         DOTween.Kill(holdPromptCanvasGroup);
         DOTween.Kill(holdSuccessCanvasGroup);

@@ -215,7 +215,10 @@ public class TongueController : MonoBehaviour
 		SetFlatteningAndHide(tongueElectric2, vect, hide);
 
 
-		cachedFaceMaterial.SetFloat("_Dullness", faceDullness);
+		if (cachedFaceMaterial != null)
+		{
+			cachedFaceMaterial.SetFloat("_Dullness", faceDullness);
+		}
 
 		if (electric)
 		{

@@ -337,10 +337,11 @@ public class UndieTongueController : MonoBehaviour
         state = UndieTongueState.insideDisabled;
         tongueController.faceDullness = 0;
         tongueController.randomizeFaceColors();
-        // Stopping every coroutine first leaves Disable to start a fresh retract; Disable returns
-        // early unless the controller was active.
+        // Stopping every coroutine first leaves a fresh retract to run; Disable starts it when the
+        // controller was active, else it is started here, so a hanging tongue goes in too.
         StopAllCoroutines();
-        Disable();
+        if (m_activated) Disable();
+        else StartCoroutine(RetractCr());
     }
     public void MoveHeadBack()
     {

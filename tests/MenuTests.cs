@@ -86,6 +86,13 @@ public class MenuTests : IDisposable
         Is(S.Done, tut);
         Assert.False(tut.mainParent.activeSelf);
         Assert.Equal(0f, tut.scrollSuccessCanvasGroup.alpha);
+
+        // A fade still running when the state changes does not bring its image back.
+        tut.StartTutorial();
+        Engine.Run(1);
+        tut.EndTutorial();
+        Engine.RunSeconds(1);
+        Assert.Equal(0f, tut.mouseImageCanvasGroup.alpha);
     }
 
     [Fact]
@@ -213,6 +220,16 @@ public class MenuTests : IDisposable
 
         cc.GotoPosition(s.titlePosition);
         Engine.RunSeconds(1.05f);
+        Assert.Equal(new Vector3(0, 1, -12), rig.position);
+
+        // A move begun before the last one ends keeps the look-at locked until it ends itself.
+        cc.GotoPosition(s.gamePosition, 2);
+        Engine.RunSeconds(1);
+        cc.GotoPosition(s.titlePosition, 2);
+        var look = cam.localRotation;
+        Engine.RunSeconds(1.5f);
+        Assert.True(look == cam.localRotation);
+        Engine.RunSeconds(0.55f);
         Assert.Equal(new Vector3(0, 1, -12), rig.position);
     }
 

@@ -56,6 +56,8 @@ public class TouchAndPhysicsTests
 
         var goal = new Vector3(4, 0, 3);
         follower.Target = new GameObject { transform = { position = goal } }.transform;
+        Engine.Run(1);
+        Assert.Equal(0, arrived);
         Engine.RunSeconds(2);
         Assert.Equal(goal, agent.transform.position);
         Assert.Equal(1, arrived);

@@ -122,6 +122,11 @@ public class UiAndTextTests : IDisposable
         loader.Load("");
         Assert.Equal(2, results.Count);
         Assert.Same(sprite, image.overrideSprite);
+
+        empty.Load(new Uri(path).AbsoluteUri);
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(new[] { false, false }, failed);
+        Assert.Null(empty.GetComponent<Image>().overrideSprite);
     }
 
     [Fact]

@@ -9,11 +9,11 @@ using StbImageSharp;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
 
-        readonly Task<byte[]> load;
+        Task<byte[]> load;
         string m_error;
 
         public string url { get; private set; }
@@ -58,6 +58,9 @@ namespace UnityEngine
             m_error = message;
             return Task.FromResult(new byte[0]);
         }
+
+        // Drops the downloaded data.
+        public void Dispose() { load = Task.FromResult(new byte[0]); }
 
         public bool isDone { get { return load.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }

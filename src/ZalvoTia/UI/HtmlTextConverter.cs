@@ -28,7 +28,7 @@ public class HtmlTextConverter : MonoBehaviour {
 
         // Must run before the plain </p> replacement, which would remove the closing tag this
         // needs. Without Singleline, a match cannot span a line break.
-        text = Regex.Replace(text, @"(<p style=""text-align:[\s?]center;?"">)(.*?)(</p>)", System.Environment.NewLine + "<align=\"center\">$2</align>" + System.Environment.NewLine);
+        text = Regex.Replace(text, @"(<p style=""text-align:\s?center;?"">)(.*?)(</p>)", System.Environment.NewLine + "<align=\"center\">$2</align>" + System.Environment.NewLine);
         
 
         text = text.Replace("</p>", System.Environment.NewLine);

@@ -38,7 +38,8 @@ namespace Game.General.Navigation
         {
             if (Agent.enabled)
             {
-                if (Agent.remainingDistance <= Agent.stoppingDistance)
+                // remainingDistance reads zero until the path is computed.
+                if (!Agent.pathPending && Agent.remainingDistance <= Agent.stoppingDistance)
                 {
                     // Disabling the agent stops these checks, so OnArrive fires once per target.
                     Agent.enabled = false;
