@@ -167,17 +167,17 @@ public class UndieTongueController : MonoBehaviour
                     amountDelta -= 1;
                 }
                 float currentRollingSpeedTongue = rollingSpeedTongue.Evaluate(progression);
-                // Despite the name, the target's height changes; e.g. delta 1, dt 0.02, curve 1,
-                // global 10 raises it by 0.2 units.
-                float newZ = tongueTarget.position.y + amountDelta * Time.deltaTime * currentRollingSpeedTongue * globalRollingSpeedTongue;
+                // The target's height changes; e.g. delta 1, dt 0.02, curve 1, global 10 raises it
+                // by 0.2 units.
+                float newY = tongueTarget.position.y + amountDelta * Time.deltaTime * currentRollingSpeedTongue * globalRollingSpeedTongue;
                 // The target stays within 3 units either side of mouth height plus
                 // tongueTargetOffsetY; with the default 2 that is from -1 to +5 relative to the
                 // mouth.
-                float clampedZ = Mathf.Clamp(newZ,
+                float clampedY = Mathf.Clamp(newY,
                     mouthRoot.position.y - 3 + tongueTargetOffsetY,
                     mouthRoot.position.y + 3 + tongueTargetOffsetY);
 
-                tongueTarget.position = new Vector3(mouthRoot.position.x, clampedZ, wall.position.z);
+                tongueTarget.position = new Vector3(mouthRoot.position.x, clampedY, wall.position.z);
             }
             else
             {
