@@ -20,9 +20,9 @@ namespace ZalvoTia.Audio
             source = GetComponent<AudioSource>();
         }
 
-        private void OnCollisionEnter(Collision collider)
+        private void OnCollisionEnter(Collision collision)
         {
-            if (!collider.gameObject.CompareTag(CollisionWithTag))
+            if (!collision.gameObject.CompareTag(CollisionWithTag))
                 return;
 
             // Integer Random.Range(0, 0) returns 0, so without this return an empty array would be
@@ -38,8 +38,8 @@ namespace ZalvoTia.Audio
             {
                 // Volume grows linearly with impact speed, e.g. 5 units/s × 0.2 = 1.0. PlayOneShot
                 // uses it to scale the source volume.
-                var volume = collider.relativeVelocity.magnitude * velToVol;
-                if (collider.relativeVelocity.magnitude < velocityClipSplit)
+                var volume = collision.relativeVelocity.magnitude * velToVol;
+                if (collision.relativeVelocity.magnitude < velocityClipSplit)
                     source.PlayOneShot(collisionSounds[Random.Range(0, collisionSounds.Length)],volume);
                 else
                     source.PlayOneShot(collisionSounds[Random.Range(0, collisionSounds.Length)], volume);
